@@ -15,6 +15,8 @@ using Object = UnityEngine.Object;
 public static class Scenes
 {
   public static GameObject ball, hole;
+  /// <summary>This app's own identifier, the last part of its store id, which the intro drops from the promo list.</summary>
+  public static readonly string appIdentifier = Ids.RATE_STORE_LINK.Substring(Ids.RATE_STORE_LINK.LastIndexOf('.') + 1);
   static readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
 
   public static GameObject Obj(string name)
@@ -122,7 +124,7 @@ public static class Scenes
 
     Hads hads = Add<Hads>("Hads");
     hads.nextSceneName = "Start";
-    hads.bundleIdentifierLastStr = Ids.RATE_STORE_LINK.Substring(Ids.RATE_STORE_LINK.LastIndexOf('.') + 1);
+    hads.bundleIdentifierLastStr = appIdentifier;
     DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
     while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "promo")))
     {

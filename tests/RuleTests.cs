@@ -10,7 +10,6 @@ using Xunit;
 /// <summary>The rules the jobs rest on.</summary>
 public class RuleTests : GameTest
 {
-  static readonly string Own = Ids.RATE_STORE_LINK.Substring(Ids.RATE_STORE_LINK.LastIndexOf('.') + 1);
   static readonly PurchaseEventArgs NoAds = new PurchaseEventArgs(new Product(Purchaser.ProductNoAds, ProductType.NonConsumable));
 
   [Fact]
@@ -177,7 +176,7 @@ public class RuleTests : GameTest
   [Fact]
   public void PromoListFlagsShuffleAndHideRadioButtonsAndOwnRowsAreDropped()
   {
-    Hads hads = Intro("g,1,1,x,,promo1.png,l1\r\ng,,,x,,promo1.png,l2\r\ng,,,x,,promo1.png,l3\r\ng,,," + Own.ToUpper() + ",,promo1.png,own");
+    Hads hads = Intro("g,1,1,x,,promo1.png,l1\r\ng,,,x,,promo1.png,l2\r\ng,,,x,,promo1.png,l3\r\ng,,," + Scenes.appIdentifier.ToUpper() + ",,promo1.png,own");
     Assert.Equal(new[] { "l1", "l2", "l3" }, hads.uLinks.Take(3).OrderBy(u => u));
     Assert.True(Shown("buttonLeftObj") && !Shown("radioButtonParentObj") && !Shown("radioButton1"));
   }
@@ -201,7 +200,7 @@ public class RuleTests : GameTest
   [Fact]
   public void PromoListThatFailsOrHoldsOnlyOwnRowsGoesOn()
   {
-    foreach (string list in new[] { null, "", "g,,," + Own + ",,promo1.png,own" })
+    foreach (string list in new[] { null, "", "g,,," + Scenes.appIdentifier + ",,promo1.png,own" })
     {
       Intro(list);
       Assert.Equal("Start", Engine.scene);
