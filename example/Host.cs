@@ -17,6 +17,7 @@ public static class Host
 
   public static void Main()
   {
+    Application.quitting += () => Environment.Exit(0);
     Boot();
     Console.WriteLine("commands: tap METHOD [N], drag X1 Y1 X2 Y2, rest, hole, out, key Escape, pause, resume, wait S, show, quit");
     for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit";)

@@ -93,6 +93,7 @@ namespace UnityEngine
   {
     public static RuntimePlatform platform;
     public static int targetFrameRate = -1;
+    public static event Action quitting;
 
     public static string persistentDataPath
     {
@@ -107,6 +108,7 @@ namespace UnityEngine
     public static void Quit()
     {
       Debug.Log("application quit");
+      quitting?.Invoke();
     }
   }
 
