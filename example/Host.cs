@@ -14,6 +14,7 @@ public static class Host
 {
   public const float FrameSeconds = 0.02f;
   static bool ballMoving;
+  static float restSeconds;
 
   public static void Main()
   {
@@ -33,7 +34,7 @@ public static class Host
     Screen.width = 1080;
     Screen.height = 1920;
     Application.platform = RuntimePlatform.Android;
-    SceneManager.builder = Scenes.Build;
+    SceneManager.builder = scene => { restSeconds = 0; Scenes.Build(scene); };
     SceneManager.LoadScene("Intro");
     Wait(0.2f);
   }
@@ -150,7 +151,7 @@ public static class Host
 
   /// <summary>
   /// One frame, with the physics engine's part first: a ball at rest lies on the ground
-  /// (OnCollisionStay2D); a ball that starts moving leaves it (OnCollisionExit2D) and flies on with its
+  /// (OnCollisionStay2D) until it falls asleep after 0.5 s, as Unity's bodies do; a ball that starts moving leaves it (OnCollisionExit2D) and flies on with its
   /// velocity until a command says where it ends.
   /// </summary>
   static void Frame()
@@ -161,10 +162,15 @@ public static class Host
       if (velocity.magnitude == 0)
       {
         ballMoving = false;
-        Scenes.ball.SendMessage("OnCollisionStay2D", new Collision2D());
+        if (restSeconds < 0.5f)
+        {
+          Scenes.ball.SendMessage("OnCollisionStay2D", new Collision2D());
+        }
+        restSeconds += FrameSeconds;
       }
       else
       {
+        restSeconds = 0;
         if (!ballMoving)
         {
           ballMoving = true;

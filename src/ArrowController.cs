@@ -113,16 +113,16 @@ public class ArrowController : MonoBehaviour {
 				
 				if (!lockTouch)
 				{
-					// Only one shot is taken until lockTouch is cleared again from outside this
-					// class.
-					lockTouch = true;
-					
-					SetArrowAlpha(true);
-					
 					var dis = Vector2.Distance (pos2, pos1);
 					
 					if (dis > minMove)
 					{
+						// Only one shot is taken until lockTouch is cleared again from outside this
+						// class; a drag too short to shoot locks nothing.
+						lockTouch = true;
+						
+						SetArrowAlpha(true);
+						
 						// The force comes from the body centre, which sits halfway along the
 						// capped arrow, not from the tip.
 						getForce = GetForceFrom(pos1, arrowBody.transform.position);

@@ -120,7 +120,7 @@ public class RuleTests : GameTest
   public void ShotGrowsWithTheSquareOfAnUncappedDragAndAShortDragIsNoShot()
   {
     Level(0);
-    Run("drag 540 600 540 560");
+    Run("wait 1", "drag 540 600 540 560");
     Assert.Equal(new Vector2(0, 0), Velocity);
     Run("drag 540 600 " + (540 + 1080 / 16.7f * 3).ToString(CultureInfo.InvariantCulture) + " 600");
     Assert.Equal(-1.5f * 4 * 1.5f / 1.6f, Velocity.x, 3);
