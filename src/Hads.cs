@@ -56,7 +56,7 @@ public class Hads : MonoBehaviour
 			{
 				// The downloaded text holds one row per line with comma-separated fields; field 0
 				// groups rows, and one group is picked at random from the rows' keys.
-				List<string> query1 = new List<string>(urlText.Split(new char[]{"\n"[0]}));
+				List<string> query1 = new List<string>(urlText.Split(new char[]{"\n"[0]}, System.StringSplitOptions.RemoveEmptyEntries));
 				int rndIdx = Random.Range(0, query1.Count);
 				var rnd = query1[rndIdx].Split(new char[]{","[0]})[0];
 				List<string> query = new List<string>();
@@ -162,7 +162,7 @@ public class Hads : MonoBehaviour
 					{
 						if (aImgURLPath[i] != string.Empty)
 						{
-							WWW www = new WWW(imgNms[i]);
+							WWW www = new WWW(aImgURLPath[i]);
 							yield return www;
 							
 							if (string.IsNullOrEmpty(www.error))

@@ -171,6 +171,11 @@ public class RuleTests : GameTest
     string[] links = Intro("a,,,x,,promo1.png,a1\nb,,,x,,promo1.png,b1\na,,,x,,promo2.png,a2").uLinks.Where(u => u != "").ToArray();
     Assert.True(links.SequenceEqual(new[] { "a1", "a2" }) || links.SequenceEqual(new[] { "b1" }));
     Assert.Equal(links.Length > 1, Shown("buttonRightObj"));
+    for (int i = 0; i < 8; i++)
+    {
+      Intro("g,,,x,,promo1.png,l1\n");
+      Assert.True(Shown("buttonPlayObj"));
+    }
   }
 
   [Fact]
@@ -184,7 +189,9 @@ public class RuleTests : GameTest
   [Fact]
   public void PromoItemFieldsSetThePlayButton()
   {
-    Hads hads = Intro("g,,,x,,promo1.png,l1,,0A0B0C,,TEXT,102030,x,,25\ng,,,x,,promo2.png,l2,x,,x");
+    string png = Path.GetTempFileName();
+    File.WriteAllBytes(png, new Texture2D(8, 8).EncodeToPNG());
+    Hads hads = Intro("g,,,x,,promo1.png,l1,,0A0B0C,,TEXT,102030,x,,25\ng,,,x,file://" + png + ",promo2.png,l2,x,,x");
     Image button = Obj("buttonPlayObj").GetComponent<Image>();
     Assert.Equal(new Color32(10, 11, 12, 255), button.color);
     Assert.Equal(new Color32(16, 32, 48, 255), hads.buttonPlayText.color);
@@ -192,6 +199,7 @@ public class RuleTests : GameTest
     Assert.Equal(25, Obj("buttonPlayObj").GetComponent<HorizontalLayoutGroup>().padding.right);
     Assert.True(hads.buttonPlayText.GetComponent<Outline>().enabled && !Get<HadsBtnEffect>().enabled);
     Assert.Equal(16, hads.texs[0].width);
+    Assert.Equal(8, hads.texs[1].width);
     Run("tap ButtonRight");
     Assert.True(button.color.a == 0 && !Shown("buttonPlayTextObj") && Get<HadsBtnEffect>().enabled);
     Assert.Equal(hads.radioBtnChecked, Obj("radioButton2").GetComponent<Image>().sprite);
