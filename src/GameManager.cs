@@ -110,8 +110,10 @@ public class GameManager : MonoBehaviour
       soundOnImg.SetActive(false);
       soundOffImg.SetActive(true);
       AudioListener.volume = 0;
-      // Unlike ClickSound, this does not null-check SoundManager.instance.
-      SoundManager.instance.soundOn = false;
+      if (SoundManager.instance != null)
+      {
+        SoundManager.instance.soundOn = false;
+      }
       PlayerPrefs.SetString("SoundOnOff","Off");
     }
     else
@@ -119,7 +121,10 @@ public class GameManager : MonoBehaviour
       soundOnImg.SetActive(true);
       soundOffImg.SetActive(false);
       AudioListener.volume = 1;
-      SoundManager.instance.soundOn = true;       //Sound On Off Script
+      if (SoundManager.instance != null)
+      {
+        SoundManager.instance.soundOn = true;       //Sound On Off Script
+      }
       PlayerPrefs.SetString("SoundOnOff","On");
       // Played after unmuting so the click is audible.
       ClickSound();

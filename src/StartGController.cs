@@ -95,7 +95,10 @@ public class StartGController : MonoBehaviour
 			soundOnImg.SetActive(false);
 			soundOffImg.SetActive(true);
 			AudioListener.volume = 0;
-			SoundManager.instance.soundOn = false;
+			if (SoundManager.instance != null)
+			{
+				SoundManager.instance.soundOn = false;
+			}
 		}
 	}
 
@@ -155,7 +158,10 @@ public class StartGController : MonoBehaviour
 			// Muting sets both AudioListener.volume and SoundManager.soundOn. Start repeats this
 			// when "Off" is saved.
 			AudioListener.volume = 0;
-			SoundManager.instance.soundOn = false;
+			if (SoundManager.instance != null)
+			{
+				SoundManager.instance.soundOn = false;
+			}
 			PlayerPrefs.SetString("SoundOnOff", "Off");
 		}
 		else
@@ -163,7 +169,10 @@ public class StartGController : MonoBehaviour
 			soundOnImg.SetActive(true);
 			soundOffImg.SetActive(false);
 			AudioListener.volume = 1;
-			SoundManager.instance.soundOn = true;
+			if (SoundManager.instance != null)
+			{
+				SoundManager.instance.soundOn = true;
+			}
 			PlayerPrefs.SetString("SoundOnOff", "On");
 			// The click plays after unmuting so it can be heard. Muting plays no click.
 			ClickSound();
