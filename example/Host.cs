@@ -13,7 +13,7 @@ using UnityEngine.UI;
 public static class Host
 {
   public const float FrameSeconds = 0.02f;
-  static bool ballMoving;
+  // How long the ball has rested; 0 while it moves.
   static float restSeconds;
 
   public static void Main()
@@ -151,8 +151,9 @@ public static class Host
 
   /// <summary>
   /// One frame, with the physics engine's part first: a ball at rest lies on the ground
-  /// (OnCollisionStay2D) until it falls asleep after 0.5 s, as Unity's bodies do; a ball that starts moving leaves it (OnCollisionExit2D) and flies on with its
-  /// velocity until a command says where it ends.
+  /// (OnCollisionStay2D) until it falls asleep after 0.5 s, as Unity's bodies do; a ball that starts
+  /// moving leaves it (OnCollisionExit2D) and flies on with its velocity until a command says where
+  /// it ends.
   /// </summary>
   static void Frame()
   {
@@ -161,7 +162,6 @@ public static class Host
       Vector2 velocity = Scenes.ball.GetComponent<Rigidbody2D>().velocity;
       if (velocity.magnitude == 0)
       {
-        ballMoving = false;
         if (restSeconds < 0.5f)
         {
           Scenes.ball.SendMessage("OnCollisionStay2D", new Collision2D());
@@ -170,10 +170,9 @@ public static class Host
       }
       else
       {
-        restSeconds = 0;
-        if (!ballMoving)
+        if (restSeconds > 0)
         {
-          ballMoving = true;
+          restSeconds = 0;
           Scenes.ball.SendMessage("OnCollisionExit2D", new Collision2D());
         }
         Scenes.ball.transform.position = Scenes.ball.transform.position + (Vector3)velocity * (FrameSeconds * Time.timeScale);
