@@ -13,7 +13,7 @@ public class Hads : MonoBehaviour
 	public string ux;
 	public string imgPath;
 	private string urlText;
-	private int maxAds = 5, dItems;
+	private int maxAds = 5, itemCount;
 	private bool showRadioButtons = true, nextSceneIfProblem = true;
 	
 	public Texture2D[] texs;
@@ -31,24 +31,24 @@ public class Hads : MonoBehaviour
 	
 	void Start()
 	{
-		StartCoroutine(gx());
-		// Fallback: moves on after 3 seconds unless gx has finished loading by then.
+		StartCoroutine(LoadPromoList());
+		// Fallback: moves on after 3 seconds unless LoadPromoList has finished loading by then.
 		Invoke("NextSceneIfSomeProblem", 3);
 	}
 	
-	IEnumerator gx()
+	IEnumerator LoadPromoList()
 	{
-		WWW xx = new WWW(ux);
-		yield return xx;
+		WWW listWww = new WWW(ux);
+		yield return listWww;
 		
-		if (!string.IsNullOrEmpty(xx.error))
+		if (!string.IsNullOrEmpty(listWww.error))
 		{
 			if (nextSceneName != string.Empty)
 				Invoke("NextScene", 0);
 		}
 		else
 		{
-			urlText = xx.text;
+			urlText = listWww.text;
 			
 			if (urlText == string.Empty)
 				Invoke("NextScene", 0);
@@ -56,26 +56,26 @@ public class Hads : MonoBehaviour
 			{
 				// The downloaded text holds one row per line with comma-separated fields; field 0
 				// groups rows, and one group is picked at random from the rows' keys.
-				List<string> query1 = new List<string>(urlText.Split(new char[]{"\n"[0]}, System.StringSplitOptions.RemoveEmptyEntries));
-				int rndIdx = Random.Range(0, query1.Count);
-				var rnd = query1[rndIdx].Split(new char[]{","[0]})[0];
-				List<string> query = new List<string>();
-				for (int i = 0; i < query1.Count; i++)
+				List<string> rows = new List<string>(urlText.Split(new char[]{'\n'}, System.StringSplitOptions.RemoveEmptyEntries));
+				int rndIdx = Random.Range(0, rows.Count);
+				var groupKey = rows[rndIdx].Split(',')[0];
+				List<string> groupRows = new List<string>();
+				for (int i = 0; i < rows.Count; i++)
 				{
 					// Trailing carriage returns are stripped so that field values from CRLF text
 					// compare and parse as written.
-					if (rnd == query1[i].Split(new char[]{","[0]})[0])
-						query.Add(query1[i].Replace("\r", string.Empty));
+					if (groupKey == rows[i].Split(',')[0])
+						groupRows.Add(rows[i].Replace("\r", string.Empty));
 				}
 				
 				// The first row of the chosen group carries the flags: any text in field 2 hides
 				// the radio buttons, any text in field 1 shuffles the rows.
-				if (query[0].Split(new char[]{","[0]})[2] != string.Empty)
+				if (groupRows[0].Split(',')[2] != string.Empty)
 					showRadioButtons = false;
 				
 				var randomActive = false;
 				
-				if (query[0].Split(new char[]{","[0]})[1] != string.Empty)
+				if (groupRows[0].Split(',')[1] != string.Empty)
 				{
 					randomActive = true;
 				}
@@ -83,17 +83,17 @@ public class Hads : MonoBehaviour
 				// is stepped back so the row that slides into the freed slot is still checked.
 				if (bundleIdentifierLastStr != string.Empty)
 				{
-					for (int j = 0; j < query.Count; j++)
+					for (int j = 0; j < groupRows.Count; j++)
 					{
-						if (query[j].Split(new char[]{","[0]})[3].ToLower() == bundleIdentifierLastStr.ToLower())
+						if (groupRows[j].Split(',')[3].ToLower() == bundleIdentifierLastStr.ToLower())
 						{
-							query.RemoveAt(j);
+							groupRows.RemoveAt(j);
 							j--;
 						}
 					}
 				}
 				
-				if (query.Count == 0)
+				if (groupRows.Count == 0)
 				{
 					Invoke("NextScene", 0);
 				}
@@ -103,62 +103,62 @@ public class Hads : MonoBehaviour
 					{
 						// Each slot swaps with a random slot at or after it, so every ordering is
 						// equally likely.
-						for (int r = 0; r < query.Count; r++)
+						for (int r = 0; r < groupRows.Count; r++)
 						{
-							string temp = query[r];
-							int randomIndex = Random.Range(r, query.Count);
-							query[r] = query[randomIndex];
-							query[randomIndex] = temp;
+							string temp = groupRows[r];
+							int randomIndex = Random.Range(r, groupRows.Count);
+							groupRows[r] = groupRows[randomIndex];
+							groupRows[randomIndex] = temp;
 						}
 					}
 					
 					// Empty or absent fields keep the value already in the inspector arrays, so
 					// those arrays must hold at least maxAds entries.
-					for (int i = 0; i < query.Count; i++)
+					for (int i = 0; i < groupRows.Count; i++)
 					{
-						string[] typ = query[i].Trim().Split(new char[]{","[0]});
+						string[] fields = groupRows[i].Trim().Split(',');
 						
-						int dTyp = typ.Length;
+						int fieldCount = fields.Length;
 						
-						if (dTyp>4 && typ[4]!=string.Empty)
-							aImgURLPath[i] = typ[4];
-						if (dTyp>5 && typ[5]!=string.Empty)
-							imgNms[i] = typ[5];
-						if (dTyp>6 && typ[6]!=string.Empty)
-							uLinks[i] = typ[6];
-						if (dTyp>7 && typ[7]!=string.Empty)
-							pbSetActive[i] = typ[7];
-						if (dTyp>8 && typ[8]!=string.Empty)
-							rgbCols[i] = typ[8];
-						if (dTyp>9 && typ[9]!=string.Empty)
-							pbTextSetActive[i] = typ[9];
-						if (dTyp>10 && typ[10]!=string.Empty)
-							pbTexts[i] = typ[10];
-						if (dTyp>11 && typ[11]!=string.Empty)
-							pbTextColor[i] = typ[11];
-						if (dTyp>12 && typ[12]!=string.Empty)
-							pbTextAnim[i] = typ[12];
-						if (dTyp>13 && typ[13]!=string.Empty)
-							pbOutline[i] = typ[13];
+						if (fieldCount>4 && fields[4]!=string.Empty)
+							aImgURLPath[i] = fields[4];
+						if (fieldCount>5 && fields[5]!=string.Empty)
+							imgNms[i] = fields[5];
+						if (fieldCount>6 && fields[6]!=string.Empty)
+							uLinks[i] = fields[6];
+						if (fieldCount>7 && fields[7]!=string.Empty)
+							pbSetActive[i] = fields[7];
+						if (fieldCount>8 && fields[8]!=string.Empty)
+							rgbCols[i] = fields[8];
+						if (fieldCount>9 && fields[9]!=string.Empty)
+							pbTextSetActive[i] = fields[9];
+						if (fieldCount>10 && fields[10]!=string.Empty)
+							pbTexts[i] = fields[10];
+						if (fieldCount>11 && fields[11]!=string.Empty)
+							pbTextColor[i] = fields[11];
+						if (fieldCount>12 && fields[12]!=string.Empty)
+							pbTextAnim[i] = fields[12];
+						if (fieldCount>13 && fields[13]!=string.Empty)
+							pbOutline[i] = fields[13];
 						// Field 14 must be an integer or int.Parse throws and the coroutine stops
 						// before the UI is shown.
-						if (dTyp>14 && typ[14]!=string.Empty)
-							pbPadding[i] = int.Parse(typ[14]);
+						if (fieldCount>14 && fields[14]!=string.Empty)
+							pbPadding[i] = int.Parse(fields[14]);
 						
-						// At most maxAds rows are copied, which is the same count dItems is set to
+						// At most maxAds rows are copied, which is the same count itemCount is set to
 						// below.
 						if (i + 1 >= maxAds)
 							break;
 					}
 					
-					if (query.Count>maxAds)
-						dItems = maxAds;
+					if (groupRows.Count>maxAds)
+						itemCount = maxAds;
 					else
-						dItems = query.Count;
+						itemCount = groupRows.Count;
 					
 					// Images load one after another; a failed load leaves the inspector texture in
 					// that slot.
-					for (int i = 0; i < dItems; i++)
+					for (int i = 0; i < itemCount; i++)
 					{
 						if (aImgURLPath[i] != string.Empty)
 						{
@@ -172,7 +172,7 @@ public class Hads : MonoBehaviour
 						}
 						else
 						{
-							WWW www = new WWW(imgPath + string.Empty + imgNms[i]);
+							WWW www = new WWW(imgPath + imgNms[i]);
 							yield return www;
 							
 							if (string.IsNullOrEmpty(www.error))
@@ -217,7 +217,7 @@ public class Hads : MonoBehaviour
 		// Wraps from the first item to the last.
 		if (actualItemIdx <= 0)
 		{
-			actualItemIdx = dItems - 1;
+			actualItemIdx = itemCount - 1;
 		}
 		else if (actualItemIdx > 0)
 		{
@@ -233,11 +233,11 @@ public class Hads : MonoBehaviour
 	public void ButtonRight()
 	{
 		// Stepping past the last item wraps back to 0.
-		if (actualItemIdx < dItems)
+		if (actualItemIdx < itemCount)
 		{
 			actualItemIdx++;
 		}
-		if (actualItemIdx >= dItems)
+		if (actualItemIdx >= itemCount)
 		{
 			actualItemIdx = 0;
 		}
@@ -252,7 +252,7 @@ public class Hads : MonoBehaviour
 	{
 		if (showRadioButtons == true)
 		{
-			for (int i = 0; i < dItems; i++)
+			for (int i = 0; i < itemCount; i++)
 			{
 				radioButtons[i].GetComponent<Image>().sprite = radioBtnUnchecked;
 			}
@@ -324,13 +324,13 @@ public class Hads : MonoBehaviour
 		
 		buttonCloseObj.SetActive(true);
 		
-		if (dItems > 1)
+		if (itemCount > 1)
 		{
 			if (showRadioButtons == true)
 			{
 				radioButtonParentObj.SetActive(true);
 				
-				for (int i = 0; i < dItems; i++)
+				for (int i = 0; i < itemCount; i++)
 				{
 					radioButtons[i].SetActive(true);
 				}
