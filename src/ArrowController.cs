@@ -76,13 +76,13 @@ public class ArrowController : MonoBehaviour {
 					// force.
 					if (arrowDistance > distance)
 					{
-						v3 = ((v3).normalized) * distance;
+						v3 = v3.normalized * distance;
 					}
 					
 					arrowBody.transform.position = pos1 + (v3/2);
 					// Body length tracks the arrow minus minMove, e.g. an arrow of 3.5 gives a y
 					// scale of 2.5.
-					var getScale = ((float)v3.magnitude / objectHeight) - minMove;
+					var getScale = (v3.magnitude / objectHeight) - minMove;
 					arrowBody.transform.localScale = new Vector3(arrowBody.transform.localScale.x, getScale, 
 					                                       arrowBody.transform.localScale.z);
 					arrowBody.transform.rotation = Quaternion.FromToRotation(Vector3.up, v3);
@@ -90,7 +90,7 @@ public class ArrowController : MonoBehaviour {
 					arrowTriangle.transform.position = v3 + pos1;
 					arrowTriangle.transform.rotation = Quaternion.FromToRotation(Vector3.up, v3);
 					
-					arrowBottomLine.transform.position = pos1 + ((v3).normalized) * (0.95f/2f);
+					arrowBottomLine.transform.position = pos1 + v3.normalized * (0.95f/2f);
 					arrowBottomLine.transform.rotation = Quaternion.FromToRotation(Vector3.up, v3);
 				}
 				else

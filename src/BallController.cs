@@ -173,12 +173,12 @@ stay = false;
           {
             tmpLvlsPrefs = ChangeCharInString(tmpLvlsPrefs, gameController.posLvl, tmpCharStarRate);
           }
-          int nextLvlPS = gameController.posLvl + 1;
+          int nextLvl = gameController.posLvl + 1;
           // Unlocks the next level only if it is still locked. The length check keeps the last
           // level from writing out of range.
-          if (nextLvlPS < tmpLvlsPrefs.Length && tmpLvlsPrefs[nextLvlPS] == '-') //next Level locked?
+          if (nextLvl < tmpLvlsPrefs.Length && tmpLvlsPrefs[nextLvl] == '-') //next Level locked?
           {
-            tmpLvlsPrefs = ChangeCharInString(tmpLvlsPrefs, nextLvlPS, '0');
+            tmpLvlsPrefs = ChangeCharInString(tmpLvlsPrefs, nextLvl, '0');
           }
           PlayerPrefs.SetString("LvlsPrefs", tmpLvlsPrefs);
    
@@ -294,12 +294,12 @@ stay = false;
   public void ButtonNextLevel()
   {
     ClickSound();
-    int nextLvlOB = gameController.posLvl;
-    nextLvlOB++;
+    int nextLvl = gameController.posLvl;
+    nextLvl++;
     // LvlEndNumber is the exclusive end index of the current pack, e.g. 100 for levels 0-99.
-    if (nextLvlOB < PlayerPrefs.GetInt("LvlEndNumber"))
+    if (nextLvl < PlayerPrefs.GetInt("LvlEndNumber"))
     {
-      PlayerPrefs.SetInt("posLvl",nextLvlOB);
+      PlayerPrefs.SetInt("posLvl",nextLvl);
       SceneManager.LoadScene ("MainScene");
     }
     else //last lvl of pack
@@ -330,11 +330,9 @@ stay = false;
   /// </summary>
   string ChangeCharInString(string actualStr, int changeCharAtPos, char newChar)
   {
-    string tmpActualStr = actualStr;
-    char[] characters = tmpActualStr.ToCharArray();
+    char[] characters = actualStr.ToCharArray();
     characters[changeCharAtPos] = newChar;
-    tmpActualStr = new String(characters);
-    return tmpActualStr;
+    return new String(characters);
   }
 
   /// <summary>

@@ -86,21 +86,21 @@ public class GameController : MonoBehaviour
      */
       
     //L0
-    Vector3 lvl = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
+    Vector3 leftEdge = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
     // Borders sit 2.9 units outside the screen edges, so the ball is reset only after it fully
     // leaves the view.
-    float newPos = lvl.x - 2.9f;
-    borderColliderLeft.transform.position = new Vector3(newPos,borderColliderLeft.transform.position.y,borderColliderLeft.transform.position.z);
+    float leftBorderX = leftEdge.x - 2.9f;
+    borderColliderLeft.transform.position = new Vector3(leftBorderX,borderColliderLeft.transform.position.y,borderColliderLeft.transform.position.z);
     
     //f
-    Vector3 rvl = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0));
-    float newPosr = rvl.x + 2.9f;
-    borderColliderRight.transform.position = new Vector3(newPosr,borderColliderRight.transform.position.y,borderColliderRight.transform.position.z);
+    Vector3 rightEdge = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0));
+    float rightBorderX = rightEdge.x + 2.9f;
+    borderColliderRight.transform.position = new Vector3(rightBorderX,borderColliderRight.transform.position.y,borderColliderRight.transform.position.z);
     
     //c d
-    Vector3 lvl4 = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
-    float newPosl = lvl4.y - 1.4f;
-    borderColliderBottom.transform.position = new Vector3(borderColliderBottom.transform.position.x,newPosl,borderColliderBottom.transform.position.z);
+    Vector3 bottomEdge = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
+    float bottomBorderY = bottomEdge.y - 1.4f;
+    borderColliderBottom.transform.position = new Vector3(borderColliderBottom.transform.position.x,bottomBorderY,borderColliderBottom.transform.position.z);
   }
 
  
