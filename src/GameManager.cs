@@ -160,9 +160,9 @@ public class GameManager : MonoBehaviour
     string destination = Application.persistentDataPath + "/Screenshot.png";
     string chooserText = "Share using";
     string subjectText = "Share";
-    string extraText = "#MiniGolfCourse :-) \n\nDownload here: https://play.google.com/store/apps/details?id=com.ixmelix.dorfgolfing \n\n" + StartGController.hasht[UnityEngine.Random.Range(0, StartGController.hasht.Length)];
-    byte[] png = (shareImage).EncodeToPNG();
-    File.WriteAllBytes(Application.persistentDataPath + "/Screenshot.png", png);
+    string extraText = Ids.SHARE_TEXT + "\n\n" + StartGController.hashtags[UnityEngine.Random.Range(0, StartGController.hashtags.Length)];
+    byte[] png = shareImage.EncodeToPNG();
+    File.WriteAllBytes(destination, png);
 
     var UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
     var Intent = new AndroidJavaClass("android.content.Intent");
@@ -188,7 +188,7 @@ public class GameManager : MonoBehaviour
   }
   void OpenMoreGames()
   {
-    Application.OpenURL ("market://search?q=pub:Ixmelix");				
+    Application.OpenURL (Ids.MORE_GAMES_LINK);				
   }
   
   //NoAds Button

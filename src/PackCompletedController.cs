@@ -60,14 +60,14 @@ public class PackCompletedController : MonoBehaviour
         string path = Application.persistentDataPath + "/Screenshot.png";
         string chooserText = "Share using";
         string subjectText = "Share";
-        // The tag line comes from StartGController.hasht, so editing that array also changes this
+        // The tag line comes from StartGController.hashtags, so editing that array also changes this
         // screen.
-        string extraText = "#MiniGolfCourse :-) \n\nDownload here: https://play.google.com/store/apps/details?id=com.ixmelix.dorfgolfing \n\n" + StartGController.hasht[Random.Range(0, StartGController.hasht.Length)];
+        string extraText = Ids.SHARE_TEXT + "\n\n" + StartGController.hashtags[Random.Range(0, StartGController.hashtags.Length)];
 
         // encode share image into PNG
         byte[] png = shareImage.EncodeToPNG();
         // save image
-        System.IO.File.WriteAllBytes(Application.persistentDataPath + "/Screenshot.png", png);
+        System.IO.File.WriteAllBytes(path, png);
 
         // intermediary type for access native activity controls.
         var UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

@@ -218,7 +218,7 @@ public class StartGController : MonoBehaviour
         Invoke("StartShare", 0.1f);
     }
 
-    public static string[] hasht = 
+    public static string[] hashtags = 
                                    {"#GameInsight #Mobile #android", "#FREE #gaming #indiedev", "#games #retrogaming", "#iOS #android #gamedev #unity3d", "#8bit #\u200Emadewithunity #Friday\u202C", "#Retry #addictive #androidgames", "#android #games #madewithunity", "#games #mobile #madewithunity", "#Golfing #sports #Friday", "#gaming #FREE #Android", "#gameinsight #androidgames", "#follow #androidgames", "#iOS #iPad #iPhone #friday", "#Android #FREE #GooglePlay", "#mobile #AppStore #Friday", "#gamedev #indiedev #madewithunity", "#arcade #nowplaying", "#Golf #fun #8bit #Friday", "#retrogaming #addictive", "#entertainment #8bit", "#retro #gaming #GooglePlay", "#8bit #FREE #\u200Emadewithunity\u202C", "#mobile #Android #arcade", "#follow #game unity3d", "#Android #Friday #game", "#android #nowplaying", "#android #madewithunity", "#nowplaying #8bit #indiedev", "#Gaming #\u200Emadewithunity\u202C", "#love #gaming unity3d", "#8bit #iOS unity3d", "#GooglePlay #videogames", "#Golf #highscore #sports", "#\u200Emadewithunity\u202C #videogames", "#android #8bit #madewithunity", "#follow #Android #indiedev", "#iOS #games #Friday" };
     void StartShare()
     {
@@ -233,12 +233,12 @@ public class StartGController : MonoBehaviour
         string path = Application.persistentDataPath + "/Screenshot.png";
         string chooserText = "Share using";
         string subjectText = "Share";
-        string extraText = "#MiniGolfCourse :-) \n\nDownload here: https://play.google.com/store/apps/details?id=com.ixmelix.dorfgolfing \n\n" + hasht[Random.Range(0, hasht.Length)];
+        string extraText = Ids.SHARE_TEXT + "\n\n" + hashtags[Random.Range(0, hashtags.Length)];
 
         // encode share image into PNG
         byte[] png = shareImage.EncodeToPNG();
         // save image
-        System.IO.File.WriteAllBytes(Application.persistentDataPath + "/Screenshot.png", png);
+        System.IO.File.WriteAllBytes(path, png);
 
         // intermediary type for access native activity controls.
         var UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
