@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Jobs 10 to 21: level select and the levels.</summary>
+/// <summary>Level select and the levels.</summary>
 public class LevelTests : GameTest
 {
   [Fact]

@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1 to 9: the intro and the start menu.</summary>
+/// <summary>The intro and the start menu.</summary>
 public class MenuTests : GameTest
 {
   [Fact]

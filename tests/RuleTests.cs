@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules the jobs rest on.</summary>
+/// <summary>The rules the game rests on.</summary>
 public class RuleTests : GameTest
 {
   static readonly PurchaseEventArgs NoAds = new PurchaseEventArgs(new Product(Purchaser.ProductNoAds, ProductType.NonConsumable));
