@@ -145,8 +145,8 @@ public class Hads : MonoBehaviour
 						if (fieldCount>14 && fields[14]!=string.Empty)
 							pbPadding[i] = int.Parse(fields[14]);
 						
-						// At most maxAds rows are copied, which is the same count itemCount is set to
-						// below.
+						// At most maxAds rows are copied, which is the same count itemCount is set
+						// to below.
 						if (i + 1 >= maxAds)
 							break;
 					}

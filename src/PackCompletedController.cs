@@ -60,8 +60,8 @@ public class PackCompletedController : MonoBehaviour
         string path = Application.persistentDataPath + "/Screenshot.png";
         string chooserText = "Share using";
         string subjectText = "Share";
-        // The tag line comes from StartGController.hashtags, so editing that array also changes this
-        // screen.
+        // The tag line comes from StartGController.hashtags, so editing that array also changes
+        // this screen.
         string extraText = Ids.SHARE_TEXT + "\n\n" + StartGController.hashtags[Random.Range(0, StartGController.hashtags.Length)];
 
         // encode share image into PNG
